@@ -1,0 +1,434 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
+using Microsoft.VisualC;
+
+
+namespace CanonPRLib
+{
+	internal partial class Camera : IDisposable
+	{
+		/// <summary>
+		/// SDK property codes. Strobe, white balance and exposure mode are read and written as
+		/// bytes; ISO, Av, Tv and zoom as 16-bit values. The width used must match in the getter
+		/// and the setter.
+		/// </summary>
+		private const int PropSelfTimer = 53257;
+		private const int PropStrobeSetting = 53258;
+		private const int PropExposureMode = 53260;
+		private const int PropWhiteBalance = 53267;
+		private const int PropIso = 53276;
+		private const int PropAv = 53277;
+		private const int PropTv = 53278;
+		private const int PropZoomPosition = 53290;
+		private unsafe prDeviceInfoTable* _cameraInfo;
+		private unsafe uint* _hCamera;
+		private unsafe ViewfinderHelper* _viewfinder;
+		private bool _isConnected;
+		private bool _isInRelease;
+		/// <summary>
+		/// Ends the session through Disconnect, then disconnects and deletes the handle itself.
+		/// Each pointer is nulled after it is deleted, so a second call skips that block.
+		/// </summary>
+		private unsafe void Free()
+		{
+			this.Disconnect();
+			if (this._hCamera != null)
+			{
+				Module1.PR_DisconnectCamera((uint)(*(int*)this._hCamera));
+				Module1.delete((void*)this._hCamera);
+				this._hCamera = null;
+			}
+			if (this._cameraInfo != null)
+			{
+				Module1.delete((void*)this._cameraInfo);
+				this._cameraInfo = null;
+			}
+		}
+		public unsafe string Name
+		{
+			get
+			{
+				// Reads a zero-terminated UTF-16 string that starts 1024 bytes into the device
+				// info table. Requires _cameraInfo to be set.
+				string text = new string((char*)((IntPtr)this._cameraInfo + 1024));
+				return text;
+			}
+		}
+		public ICollection<KeyValuePair<StrobeSettingsEnum, string>> StrobeSettingValues
+		{
+			get
+			{
+				ICollection<KeyValuePair<StrobeSettingsEnum, string>> collection = this.EnumeratePropertyValues<StrobeSettingsEnum>(PropStrobeSetting);
+				return collection;
+			}
+		}
+		public StrobeSettingsEnum StrobeSettings
+		{
+			get
+			{
+				StrobeSettingsEnum strobeSettingsEnum = (StrobeSettingsEnum)this.GetBytePropertyValue(PropStrobeSetting);
+				return strobeSettingsEnum;
+			}
+			set
+			{
+				this.SetBytePropertyValue(PropStrobeSetting, (byte)value);
+			}
+		}
+		public ISOSettingsEnum ISOSettings
+		{
+			get
+			{
+				ISOSettingsEnum iSOSettingsEnum = (ISOSettingsEnum)this.GetUInt16PropertyValue(PropIso);
+				return iSOSettingsEnum;
+			}
+			set
+			{
+				this.SetUInt16PropertyValue(PropIso, (ushort)value);
+			}
+		}
+		public WBSettingsEnum WBSettings
+		{
+			get
+			{
+				WBSettingsEnum wBSettingsEnum = (WBSettingsEnum)this.GetBytePropertyValue(PropWhiteBalance);
+				return wBSettingsEnum;
+			}
+			set
+			{
+				this.SetBytePropertyValue(PropWhiteBalance, (byte)value);
+			}
+		}
+		public ExposureModeEnum ExposureModeSettings
+		{
+			get
+			{
+				ExposureModeEnum exposureModeEnum = (ExposureModeEnum)this.GetBytePropertyValue(PropExposureMode);
+				return exposureModeEnum;
+			}
+			set
+			{
+				this.SetBytePropertyValue(PropExposureMode, (byte)value);
+			}
+		}
+		public ushort ZoomSettings
+		{
+			get
+			{
+				ushort result = this.GetUInt16PropertyValue(PropZoomPosition);
+				return result;
+			}
+			set
+			{
+				this.SetUInt16PropertyValue(PropZoomPosition, value);
+			}
+		}
+		public AvSettingsEnum AVSettings
+		{
+			get
+			{
+				AvSettingsEnum avSettingsEnum = (AvSettingsEnum)this.GetUInt16PropertyValue(PropAv);
+				return avSettingsEnum;
+			}
+			set
+			{
+				this.SetUInt16PropertyValue(PropAv, (ushort)value);
+			}
+		}
+		public TvSettingsEnum TVSettings
+		{
+			get
+			{
+				TvSettingsEnum tvSettingsEnum = (TvSettingsEnum)this.GetUInt16PropertyValue(PropTv);
+				return tvSettingsEnum;
+			}
+			set
+			{
+				this.SetUInt16PropertyValue(PropTv, (ushort)value);
+			}
+		}
+		public ICollection<KeyValuePair<ushort, string>> ZoomSettingValues
+		{
+			get
+			{
+				ICollection<KeyValuePair<ushort, string>> collection = this.EnumeratePropertyValues<ushort>(PropZoomPosition);
+				return collection;
+			}
+		}
+		public ICollection<KeyValuePair<SelfTimerEnum, string>> SelfTimerValues
+		{
+			get
+			{
+				ICollection<KeyValuePair<SelfTimerEnum, string>> collection = this.EnumeratePropertyValues<SelfTimerEnum>(PropSelfTimer);
+				return collection;
+			}
+		}
+		public ICollection<KeyValuePair<WBSettingsEnum, string>> WBValues
+		{
+			get
+			{
+				ICollection<KeyValuePair<WBSettingsEnum, string>> collection = this.EnumeratePropertyValues<WBSettingsEnum>(PropWhiteBalance);
+				return collection;
+			}
+		}
+		public ICollection<KeyValuePair<ISOSettingsEnum, string>> ISOValues
+		{
+			get
+			{
+				ICollection<KeyValuePair<ISOSettingsEnum, string>> collection = this.EnumeratePropertyValues<ISOSettingsEnum>(PropIso);
+				return collection;
+			}
+		}
+		public ICollection<KeyValuePair<ExposureModeEnum, string>> ExposureModeValues
+		{
+			get
+			{
+				ICollection<KeyValuePair<ExposureModeEnum, string>> collection = this.EnumeratePropertyValues<ExposureModeEnum>(PropExposureMode);
+				return collection;
+			}
+		}
+		public ICollection<KeyValuePair<AvSettingsEnum, string>> AVValues
+		{
+			get
+			{
+				ICollection<KeyValuePair<AvSettingsEnum, string>> collection = this.EnumeratePropertyValues<AvSettingsEnum>(PropAv);
+				return collection;
+			}
+		}
+		public ICollection<KeyValuePair<TvSettingsEnum, string>> TVValues
+		{
+			get
+			{
+				ICollection<KeyValuePair<TvSettingsEnum, string>> collection = this.EnumeratePropertyValues<TvSettingsEnum>(PropTv);
+				return collection;
+			}
+		}
+		public unsafe void Connect()
+		{
+			// The handle is read through an int pointer. Any nonzero status throws, and
+			// _isConnected is set only on success.
+			uint num = Module1.PR_ConnectCamera((uint)(*(int*)this._hCamera));
+			if (num != 0u)
+			{
+				throw new InvalidOperationException("Невозможно подключиться к камере");
+			}
+			this._isConnected = true;
+		}
+		public unsafe void Disconnect()
+		{
+			if (this._isConnected)
+			{
+				// The status is ignored, and the flag is cleared even if the call fails.
+				uint num = Module1.PR_DisconnectCamera((uint)(*(int*)this._hCamera));
+				this._isConnected = false;
+			}
+		}
+		public unsafe void StartReleaseControl()
+		{
+			// Release control needs an open connection. _isInRelease is set only after the SDK
+			// accepts the call.
+			if (!this._isConnected)
+			{
+				throw new InvalidOperationException("Отсутствует подключение к камере");
+			}
+			uint num = Module1.PR_InitiateReleaseControl((uint)(*(int*)this._hCamera));
+			if (num != 0u)
+			{
+				throw new InvalidOperationException("Невозможно подключиться к модулю фотографирования");
+			}
+			this._isInRelease = true;
+		}
+		public unsafe void StopReleaseControl()
+		{
+			if (this._isInRelease)
+			{
+				uint num = Module1.PR_TerminateReleaseControl((uint)(*(int*)this._hCamera));
+				this._isInRelease = false;
+			}
+		}
+		public unsafe void StopViewfinder()
+		{
+			if (this._viewfinder != null)
+			{
+				ViewfinderHelper* viewfinder = this._viewfinder;
+				void* result;
+				if (viewfinder == null)
+				{
+					result = null;
+				}
+				else
+				{
+					result = Module1.DeleteViewfinderHelper(viewfinder, 1u);
+				}
+				// Clearing the field makes later calls do nothing.
+				this._viewfinder = null;
+			}
+		}
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			// Native handles are released only on an explicit Dispose.
+			if (disposing)
+			{
+				this.Free();
+			}
+		}
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
+namespace CanonPRLib
+{
+	internal class PrSdk : IDisposable
+	{
+		private CameraCollection _cameras;
+		public PrSdk()
+		{
+			this._cameras = null;
+			// The SDK session opened here is closed by PR_FinishSDK in Free.
+			Module1.PR_StartSDK();
+		}
+		private void Free()
+		{
+			Module1.PR_FinishSDK();
+		}
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				this.Free();
+			}
+		}
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
+namespace CanonPRLib
+{
+	[Serializable]
+	public class PhotoClass : IDisposable
+	{
+		[XmlRoot(Namespace = "")]
+		public class CanonSettings
+		{
+			/// <summary>
+			/// These element names make up the file format. Renaming one stops it from being read
+			/// back from files saved earlier.
+			/// </summary>
+			[XmlElement("CameraName", typeof(string))]
+			public string CameraName;
+			[XmlElement("FlashMode", typeof(short))]
+			public short FlashMode;
+			[XmlElement("ZoomPos", typeof(int))]
+			public int ZoomPos;
+			[XmlElement("Compensation", typeof(short))]
+			public short Compensation;
+			[XmlElement("ISO", typeof(short))]
+			public short ISO;
+			[XmlElement("WhiteBalance", typeof(short))]
+			public short WhiteBalance;
+			[XmlElement("ShootingMode", typeof(short))]
+			public short ShootingMode;
+			[XmlElement("AvValue", typeof(short))]
+			public short AvValue;
+			[XmlElement("TvValue", typeof(short))]
+			public short TvValue;
+			/// <summary>
+			/// Copies every field. A new field must be added here too.
+			/// </summary>
+			public CanonSettings(PhotoClass.CanonSettings Settings)
+			{
+				this.CameraName = Settings.CameraName;
+				this.FlashMode = Settings.FlashMode;
+				this.ZoomPos = Settings.ZoomPos;
+				this.Compensation = Settings.Compensation;
+				this.ISO = Settings.ISO;
+				this.WhiteBalance = Settings.WhiteBalance;
+				this.ShootingMode = Settings.ShootingMode;
+				this.AvValue = Settings.AvValue;
+				this.TvValue = Settings.TvValue;
+			}
+			public CanonSettings()
+			{
+				// ZoomPos keeps its default of 0. A value of -1 is stored for shooting mode, Av
+				// and Tv.
+				this.CameraName = "";
+				this.FlashMode = 0;
+				this.Compensation = 24;
+				this.ISO = 0;
+				this.WhiteBalance = 0;
+				this.ShootingMode = -1;
+				this.AvValue = -1;
+				this.TvValue = -1;
+			}
+		}
+		/// <summary>
+		/// Shared by all instances. SetSettings and SaveSettings require it to be non-null.
+		/// </summary>
+		public static PhotoClass.CanonSettings Settings;
+		public PhotoClass()
+		{
+		}
+		private void Free()
+		{
+		}
+		public virtual string GetDriverName()
+		{
+			string result = "CanonPR Camera";
+			return result;
+		}
+		internal static void SetSettings(Camera Camera)
+		{
+			// Only flash, white balance, zoom and exposure mode are sent. ISO, Av, Tv and
+			// Compensation are not applied here.
+			Camera.StrobeSettings = (StrobeSettingsEnum)PhotoClass.Settings.FlashMode;
+			Camera.WBSettings = (WBSettingsEnum)PhotoClass.Settings.WhiteBalance;
+			// The int is cut to 16 bits, so 70000 arrives as 4464.
+			Camera.ZoomSettings = (ushort)PhotoClass.Settings.ZoomPos;
+			// The setter casts to byte, so a ShootingMode of -1 reaches the camera as 255.
+			Camera.ExposureModeSettings = (ExposureModeEnum)PhotoClass.Settings.ShootingMode;
+		}
+		internal static void SaveSettings()
+		{
+			FileStream fileStream = null;
+			XmlSerializer xmlSerializer = null;
+			try
+			{
+				// The relative path resolves against the current directory. FileMode.Create
+				// truncates an existing file, so a failed Serialize leaves it empty or partial.
+				fileStream = File.Open("CanonPR.cfg", FileMode.Create, FileAccess.Write);
+				xmlSerializer = new XmlSerializer(typeof(PhotoClass.CanonSettings));
+				xmlSerializer.Serialize(fileStream, PhotoClass.Settings);
+			}
+			finally
+			{
+				// The stream is closed even when serialization throws.
+				if (fileStream != null)
+				{
+					fileStream.Close();
+				}
+			}
+		}
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				this.Free();
+			}
+		}
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
