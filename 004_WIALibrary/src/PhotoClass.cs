@@ -57,6 +57,31 @@ namespace WIALibrary
             }
         }
 
+        /// <summary>
+        /// Takes a picture on the camera saved in WIA.cfg and returns it as a 640×480 JPEG; the new
+        /// item is the one that was not on the camera before.
+        /// </summary>
+        public byte[] GetPhoto(Form Parent)
+        {
+            WIASettings settings = LoadSettings();
+            foreach (DeviceInfo info in new DeviceManager().DeviceInfos)
+            {
+                if (info.DeviceID == settings.Id)
+                {
+                    Device device = info.Connect();
+                    Dictionary<string, Item> before = GetItems(device.Items);
+                    device.ExecuteCommand(CommandID.wiaCommandTakePicture);
+                    foreach (KeyValuePair<string, Item> pair in GetItems(device.Items))
+                    {
+                        if (!before.ContainsKey(pair.Key))
+                            return GetPicture(device, pair.Value);
+                    }
+                }
+            }
+            MessageBox.Show(Parent, "Нет подключенных камер", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return null;
+        }
+
         #endregion
 
         #region Settings methods
