@@ -1,3 +1,5 @@
+using CanonPRLib;
+
 namespace CanonCdLib
 {
     /// <summary>

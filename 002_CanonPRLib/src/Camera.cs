@@ -1,10 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using PRSDK;
 
 #pragma warning disable 1591
 
 namespace CanonPRLib
 {
+	internal partial class Camera
+	{
+		/// <summary>
+		/// Takes over the device record, which Free deletes, and creates the camera handle.
+		/// </summary>
+		public unsafe Camera(prDeviceInfoTable* CameraInfo)
+		{
+			this._cameraInfo = CameraInfo;
+			this._hCamera = (uint*)Marshal.AllocHGlobal(sizeof(uint));
+			CheckStatus(Module1.PR_CreateCameraObject(CameraInfo, this._hCamera), "Невозможно создать объект камеры");
+		}
+		private static void CheckStatus(uint Status, string Message)
+		{
+			if (Status != 0u)
+			{
+				throw new InvalidOperationException(Message);
+			}
+		}
+		private unsafe void GetPropertyValue(int Property, uint Size, void* Value)
+		{
+			CheckStatus(Module1.PR_GetDevicePropValue(*this._hCamera, (uint)Property, &Size, Value), "Невозможно прочитать параметр камеры");
+		}
+		private unsafe void SetPropertyValue(int Property, uint Size, void* Value)
+		{
+			CheckStatus(Module1.PR_SetDevicePropValue(*this._hCamera, (uint)Property, Size, Value), "Невозможно установить параметр камеры");
+		}
+		private unsafe byte GetBytePropertyValue(int Property)
+		{
+			byte value = 0;
+			this.GetPropertyValue(Property, 1u, &value);
+			return value;
+		}
+		private unsafe void SetBytePropertyValue(int Property, byte Value)
+		{
+			this.SetPropertyValue(Property, 1u, &Value);
+		}
+		private unsafe ushort GetUInt16PropertyValue(int Property)
+		{
+			ushort value = 0;
+			this.GetPropertyValue(Property, 2u, &value);
+			return value;
+		}
+		private unsafe void SetUInt16PropertyValue(int Property, ushort Value)
+		{
+			this.SetPropertyValue(Property, 2u, &Value);
+		}
+		/// <summary>
+		/// The values the camera allows for the property, each with its UserName text; a value
+		/// without one shows its member name, or its number where T is not an enum (zoom).
+		/// </summary>
+		private unsafe ICollection<KeyValuePair<T, string>> EnumeratePropertyValues<T>(int Property)
+		{
+			uint count = 0u;
+			CheckStatus(Module1.PR_GetDevicePropDesc(*this._hCamera, (uint)Property, &count, null), "Параметр недоступен в этом режиме");
+			ushort[] values = new ushort[count];
+			fixed (ushort* data = values)
+			{
+				CheckStatus(Module1.PR_GetDevicePropDesc(*this._hCamera, (uint)Property, &count, data), "Параметр недоступен в этом режиме");
+			}
+			List<KeyValuePair<T, string>> list = new List<KeyValuePair<T, string>>();
+			foreach (ushort value in values)
+			{
+				T key = typeof(T).IsEnum ? (T)Enum.ToObject(typeof(T), value) : (T)(object)value;
+				FieldInfo field = typeof(T).GetField(key.ToString());
+				UserNameAttribute name = field == null ? null : (UserNameAttribute)Attribute.GetCustomAttribute(field, typeof(UserNameAttribute));
+				list.Add(new KeyValuePair<T, string>(key, name == null ? key.ToString() : name.Name));
+			}
+			return list;
+		}
+		public unsafe void StartViewfinder(ViewfinderHandler Handler)
+		{
+			this._viewfinder = ViewfinderHelper.Create(*this._hCamera, Handler);
+		}
+		/// <summary>
+		/// Releases the shutter and returns the still, a JPEG.
+		/// </summary>
+		public unsafe byte[] Release()
+		{
+			uint size = 0u;
+			CheckStatus(Module1.PR_RC_Release(*this._hCamera), "Невозможно сделать снимок");
+			CheckStatus(Module1.PR_RC_GetReleasedData(*this._hCamera, &size, null), "Невозможно получить снимок");
+			byte[] picture = new byte[size];
+			fixed (byte* data = picture)
+			{
+				CheckStatus(Module1.PR_RC_GetReleasedData(*this._hCamera, &size, data), "Невозможно получить снимок");
+			}
+			return picture;
+		}
+	}
+
 	#region Internal enums
 
 	/// <summary>

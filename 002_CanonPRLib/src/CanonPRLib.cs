@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using Microsoft.VisualC;
+using PRSDK;
 
 
 namespace CanonPRLib
@@ -288,6 +289,32 @@ namespace CanonPRLib
 	internal class PrSdk : IDisposable
 	{
 		private CameraCollection _cameras;
+		/// <summary>
+		/// The connected cameras, read from the SDK's device list on first use; each camera gets
+		/// its own copy of its device record on the native heap.
+		/// </summary>
+		public unsafe CameraCollection Cameras
+		{
+			get
+			{
+				if (this._cameras == null)
+				{
+					uint count = 0u;
+					Module1.PR_GetDeviceList(&count, null);
+					prDeviceInfoTable* list = stackalloc prDeviceInfoTable[(int)count];
+					Module1.PR_GetDeviceList(&count, list);
+					Camera[] cameras = new Camera[count];
+					for (int i = 0; i < cameras.Length; i++)
+					{
+						prDeviceInfoTable* info = (prDeviceInfoTable*)Marshal.AllocHGlobal(sizeof(prDeviceInfoTable));
+						*info = list[i];
+						cameras[i] = new Camera(info);
+					}
+					this._cameras = new CameraCollection(cameras);
+				}
+				return this._cameras;
+			}
+		}
 		public PrSdk()
 		{
 			this._cameras = null;

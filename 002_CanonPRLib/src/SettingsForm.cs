@@ -393,7 +393,7 @@ namespace CanonPRLib
 
 				try
 				{
-					avValues = _camera.AVValues;
+					avValues = (IList)_camera.AVValues;
 					comboBoxAvValue.DataSource = avValues;
 					comboBoxAvValue.Enabled = true;
 
@@ -407,7 +407,7 @@ namespace CanonPRLib
 
 				try
 				{
-					tvValues = _camera.TVValues;
+					tvValues = (IList)_camera.TVValues;
 					comboBoxTvValue.DataSource = tvValues;
 					comboBoxTvValue.Enabled = true;
 

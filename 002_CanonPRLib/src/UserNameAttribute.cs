@@ -5,7 +5,7 @@ namespace CanonPRLib
     /// <summary>
     /// Attribute carrying a name fixed at construction and only readable afterwards.
     /// </summary>
-    class UserNameAttribute : Attribute
+    public class UserNameAttribute : Attribute
     {
         private string _name;
 

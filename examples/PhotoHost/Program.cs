@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 
 namespace PhotoHost
 {
@@ -23,6 +24,12 @@ namespace PhotoHost
                 foreach (KeyValuePair<string, Func<IDisposable>> driver in Drivers)
                     using (dynamic photo = driver.Value())
                         Console.WriteLine("{0}\t{1}\tнастройки: {2}", driver.Key, photo.GetDriverName(), photo.IsHaveSettings() ? "есть" : "нет");
+                return 0;
+            }
+            if (args.Length == 1 && args[0] == "codes")
+            {
+                PrintCodes(typeof(CanonCdLib.TvSettingsEnum));
+                PrintCodes(typeof(CanonCdLib.WBSettingsEnum));
                 return 0;
             }
             if (args.Length >= 2 && Drivers.ContainsKey(args[0]))
@@ -48,8 +55,21 @@ namespace PhotoHost
                     }
                 }
             }
-            Console.WriteLine("PhotoHost list | PhotoHost <{0}> settings | PhotoHost <{0}> photo FILE", string.Join("|", Drivers.Keys));
+            Console.WriteLine("PhotoHost list | PhotoHost codes | PhotoHost <{0}> settings | PhotoHost <{0}> photo FILE", string.Join("|", Drivers.Keys));
             return 2;
+        }
+
+        /// <summary>
+        /// Prints each member's code, name and display name, read from its UserName attribute.
+        /// </summary>
+        static void PrintCodes(Type codes)
+        {
+            Console.WriteLine(codes.Name);
+            foreach (FieldInfo field in codes.GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                CanonPRLib.UserNameAttribute name = (CanonPRLib.UserNameAttribute)Attribute.GetCustomAttribute(field, typeof(CanonPRLib.UserNameAttribute));
+                Console.WriteLine("{0,6}\t{1}\t{2}", Convert.ToInt32(field.GetValue(null)), field.Name, name.Name);
+            }
         }
     }
 }
