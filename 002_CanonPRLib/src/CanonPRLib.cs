@@ -404,6 +404,7 @@ namespace CanonPRLib
 		public static PhotoClass.CanonSettings Settings;
 		public PhotoClass()
 		{
+			PhotoClass.Settings = PhotoClass.LoadSettings();
 		}
 		private void Free()
 		{
@@ -412,6 +413,49 @@ namespace CanonPRLib
 		{
 			string result = "CanonPR Camera";
 			return result;
+		}
+		public virtual bool IsHaveSettings()
+		{
+			return true;
+		}
+		/// <summary>
+		/// SettingsForm saves CanonPR.cfg itself, on OK or Apply.
+		/// </summary>
+		public virtual void OpenSettings(Form Parent)
+		{
+			using (SettingsForm settingsDialog = new SettingsForm())
+			{
+				settingsDialog.ShowDialog(Parent);
+			}
+		}
+		public virtual byte[] GetPhoto(Form Parent)
+		{
+			using (PhotoForm photoDialog = new PhotoForm())
+			{
+				if (photoDialog.ShowDialog(Parent) == DialogResult.OK)
+				{
+					return photoDialog.Picture;
+				}
+			}
+			return null;
+		}
+		/// <summary>
+		/// A missing or unreadable file gives the default settings.
+		/// </summary>
+		internal static PhotoClass.CanonSettings LoadSettings()
+		{
+			try
+			{
+				using (FileStream fileStream = File.Open("CanonPR.cfg", FileMode.Open, FileAccess.Read))
+				{
+					XmlSerializer xmlSerializer = new XmlSerializer(typeof(PhotoClass.CanonSettings));
+					return (PhotoClass.CanonSettings)xmlSerializer.Deserialize(fileStream);
+				}
+			}
+			catch
+			{
+				return new PhotoClass.CanonSettings();
+			}
 		}
 		internal static void SetSettings(Camera Camera)
 		{

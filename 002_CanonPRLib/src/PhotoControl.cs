@@ -114,6 +114,7 @@ namespace CanonPRLib
         {
             lock (_bitmap) // lock since threaded
             {
+                e.Graphics.DrawImage(_bitmap, ClientRectangle);
             }
         }
 

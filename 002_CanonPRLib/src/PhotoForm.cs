@@ -24,6 +24,12 @@ namespace CanonPRLib
 
         private Camera _camera;
 
+        public PhotoForm()
+        {
+            InitializeComponent();
+            _sdk = new PrSdk();
+        }
+
 		private void InitializeComponent()
 		{
             buttonOK = new Button();

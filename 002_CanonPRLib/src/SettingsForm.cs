@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -35,6 +37,12 @@ namespace CanonPRLib
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.IContainer components;
+
+		public SettingsForm()
+		{
+			InitializeComponent();
+			_sdk = new PrSdk();
+		}
 
 		#region Windows Form Designer generated code
 		/// <summary>
@@ -449,6 +457,47 @@ namespace CanonPRLib
 
 		private void SettingsForm_Load(object sender, System.EventArgs e)
 		{
+			_camera = _sdk.Cameras[0];
+			_camera.Connect();
+			_camera.StartReleaseControl();
+			try
+			{
+				PhotoClass.SetSettings(_camera);
+			}
+			catch (Exception)
+			{
+				MessageBox.Show(this, "Ошибка установки параметров камеры.\nПроверьте настройки камеры в параметрах приложения!", "Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+
+			// The boxes are filled before their handlers are attached, so that opening the dialog
+			// changes nothing on the camera.
+			foreach (ComboBox comboBox in new ComboBox[] { comboBoxFlash, comboBoxWhite, comboBoxISO, comboBoxShootingMode })
+			{
+				comboBox.ValueMember = "Key";
+				comboBox.DisplayMember = "Value";
+			}
+			comboBoxFlash.DataSource = (IList)_camera.StrobeSettingValues;
+			comboBoxFlash.SelectedValue = _camera.StrobeSettings;
+			comboBoxWhite.DataSource = (IList)_camera.WBValues;
+			comboBoxWhite.SelectedValue = _camera.WBSettings;
+			comboBoxISO.DataSource = (IList)_camera.ISOValues;
+			comboBoxISO.SelectedValue = _camera.ISOSettings;
+			comboBoxShootingMode.DataSource = (IList)_camera.ExposureModeValues;
+			comboBoxShootingMode.SelectedValue = _camera.ExposureModeSettings;
+			SetTvAvValues();
+
+			ushort zoom = _camera.ZoomSettings;
+			ICollection<KeyValuePair<ushort, string>> zoomValues = _camera.ZoomSettingValues;
+			trackBarZoom.Maximum = zoomValues.Max(value => value.Key);
+			trackBarZoom.Minimum = zoomValues.Min(value => value.Key);
+			trackBarZoom.Value = zoom;
+
+			comboBoxFlash.SelectedValueChanged += new System.EventHandler(this.comboBoxFlash_SelectedValueChanged);
+			comboBoxWhite.SelectedValueChanged += new System.EventHandler(this.comboBoxWhite_SelectedValueChanged);
+			comboBoxTvValue.SelectedValueChanged += new System.EventHandler(this.comboBoxTvValue_SelectedValueChanged);
+			comboBoxAvValue.SelectedValueChanged += new System.EventHandler(this.comboBoxAvValue_SelectedValueChanged);
+			comboBoxShootingMode.SelectedValueChanged += new System.EventHandler(this.comboBoxShootingMode_SelectedValueChanged);
+			_camera.StartViewfinder(new ViewfinderHandler(PictureFunction));
 		}
 
 		private void SettingsForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
@@ -475,8 +524,38 @@ namespace CanonPRLib
 			_camera.StopReleaseControl();
 			_camera.Disconnect();
         }
+		/// <summary>
+		/// Fills the aperture and shutter boxes with the values the camera allows in its mode,
+		/// selecting the current ones; a box whose values the mode lacks is disabled.
+		/// </summary>
 		private void SetTvAvValues()
 		{
+			comboBoxAvValue.ValueMember = "Key";
+			comboBoxAvValue.DisplayMember = "Value";
+			comboBoxTvValue.ValueMember = "Key";
+			comboBoxTvValue.DisplayMember = "Value";
+			try
+			{
+				comboBoxAvValue.DataSource = (IList)_camera.AVValues;
+				comboBoxAvValue.Enabled = true;
+				comboBoxAvValue.SelectedValue = _camera.AVSettings;
+			}
+			catch (Exception)
+			{
+				comboBoxAvValue.DataSource = null;
+				comboBoxAvValue.Enabled = false;
+			}
+			try
+			{
+				comboBoxTvValue.DataSource = (IList)_camera.TVValues;
+				comboBoxTvValue.Enabled = true;
+				comboBoxTvValue.SelectedValue = _camera.TVSettings;
+			}
+			catch (Exception)
+			{
+				comboBoxTvValue.DataSource = null;
+				comboBoxTvValue.Enabled = false;
+			}
 		}
 
 		/// <summary>

@@ -13,6 +13,7 @@ namespace PhotoHost
     {
         static readonly Dictionary<string, Func<IDisposable>> Drivers = new Dictionary<string, Func<IDisposable>>
         {
+            { "canonpr", () => new CanonPRLib.PhotoClass() },
             { "wia", () => new WIALibrary.PhotoClass() },
         };
 

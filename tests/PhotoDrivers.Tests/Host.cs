@@ -21,14 +21,16 @@ namespace PhotoDrivers.Tests
         }
 
         /// <summary>
-        /// Runs the call; each answer is tried on the newest open form until it returns true.
-        /// Returns the captions of the forms that were shown, in order.
+        /// Runs the call; each answer is tried on the newest open form until it returns true. A
+        /// form left open with no answer remaining is closed and fails the call. Returns the
+        /// captions of the forms that were shown, in order.
         /// </summary>
         public static List<string> Answer(Action Call, params Func<Form, bool>[] Answers)
         {
             List<string> shown = new List<string>();
-            int next = 0;
+            int next = 0, idle = 0;
             Form last = null;
+            Exception failure = null;
             using (Timer timer = new Timer())
             {
                 timer.Interval = 200;
@@ -40,12 +42,24 @@ namespace PhotoDrivers.Tests
                     if (form != last)
                         shown.Add(form.Text);
                     last = form;
-                    if (next < Answers.Length && Answers[next](form))
-                        next++;
+                    try
+                    {
+                        if (failure == null && next < Answers.Length && Answers[next](form))
+                            next++;
+                        else if (next == Answers.Length && ++idle > 25)
+                            throw new InvalidOperationException("Unanswered dialog: " + form.Text);
+                    }
+                    catch (Exception exception)
+                    {
+                        failure = exception;
+                        form.Close();
+                    }
                 };
                 timer.Start();
                 Call();
             }
+            if (failure != null)
+                throw failure;
             Assert.Equal(Answers.Length, next);
             return shown;
         }
