@@ -14,6 +14,7 @@ namespace PhotoHost
         static readonly Dictionary<string, Func<IDisposable>> Drivers = new Dictionary<string, Func<IDisposable>>
         {
             { "canonpr", () => new CanonPRLib.PhotoClass() },
+            { "intellect", () => new IntellectPhotoLib.PhotoClass() },
             { "wia", () => new WIALibrary.PhotoClass() },
         };
 
