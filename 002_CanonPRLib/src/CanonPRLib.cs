@@ -468,6 +468,23 @@ namespace CanonPRLib
 			// The setter casts to byte, so a ShootingMode of -1 reaches the camera as 255.
 			Camera.ExposureModeSettings = (ExposureModeEnum)PhotoClass.Settings.ShootingMode;
 		}
+		/// <summary>
+		/// Connects the camera, starts release control and applies the saved settings; a settings
+		/// failure only warns, and the caller still starts the preview.
+		/// </summary>
+		internal static void StartCamera(Camera Camera, IWin32Window Owner)
+		{
+			Camera.Connect();
+			Camera.StartReleaseControl();
+			try
+			{
+				PhotoClass.SetSettings(Camera);
+			}
+			catch (Exception)
+			{
+				MessageBox.Show(Owner, "Ошибка установки параметров камеры.\nПроверьте настройки камеры в параметрах приложения!", "Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+		}
 		internal static void SaveSettings()
 		{
 			FileStream fileStream = null;

@@ -104,17 +104,7 @@ namespace CanonPRLib
         void PhotoForm_Load(object sender, EventArgs e)
         {
             _camera = _sdk.Cameras[0];
-            _camera.Connect();
-            _camera.StartReleaseControl();
-            try
-            {
-                // A settings failure only warns, and the preview still starts.
-                PhotoClass.SetSettings(_camera);
-            }
-            catch (Exception)
-            {
-                MessageBox.Show(this, "Ошибка установки параметров камеры.\nПроверьте настройки камеры в параметрах приложения!", "Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            }
+            PhotoClass.StartCamera(_camera, this);
             _camera.StartViewfinder(PictureFunction);
         }
 

@@ -381,8 +381,6 @@ namespace CanonPRLib
 		}
 		private void comboBoxShootingMode_SelectedValueChanged(object sender, System.EventArgs e)
 		{
-			IList tvValues = null, avValues = null;
-
 			if( comboBoxShootingMode.SelectedValue != null
                 && _camera.ExposureModeSettings != (ExposureModeEnum)comboBoxShootingMode.SelectedValue)
 			{
@@ -390,42 +388,7 @@ namespace CanonPRLib
 				// are read from the camera after the change.
 				_camera.ExposureModeSettings = (ExposureModeEnum)comboBoxShootingMode.SelectedValue;
 
-				comboBoxAvValue.ValueMember = "Key";
-				comboBoxAvValue.DisplayMember = "Value";
-				// Clearing the data source drops the old list before the new one for this mode is
-				// bound; Key/Value name the members of each list item.
-				comboBoxAvValue.DataSource = null;
-				comboBoxTvValue.ValueMember = "Key";
-				comboBoxTvValue.DisplayMember = "Value";
-				comboBoxTvValue.DataSource = null;
-
-				try
-				{
-					avValues = (IList)_camera.AVValues;
-					comboBoxAvValue.DataSource = avValues;
-					comboBoxAvValue.Enabled = true;
-
-					comboBoxAvValue.SelectedValue = _camera.AVSettings;
-				}
-				catch(Exception)
-				{
-					comboBoxAvValue.DataSource = null;
-					comboBoxAvValue.Enabled = false;
-				}
-
-				try
-				{
-					tvValues = (IList)_camera.TVValues;
-					comboBoxTvValue.DataSource = tvValues;
-					comboBoxTvValue.Enabled = true;
-
-					comboBoxTvValue.SelectedValue = _camera.TVSettings;
-				}
-				catch(Exception)
-				{
-					comboBoxTvValue.DataSource = null;
-					comboBoxTvValue.Enabled = false;
-				}
+				SetTvAvValues();
 			}
 		}
 
@@ -458,16 +421,7 @@ namespace CanonPRLib
 		private void SettingsForm_Load(object sender, System.EventArgs e)
 		{
 			_camera = _sdk.Cameras[0];
-			_camera.Connect();
-			_camera.StartReleaseControl();
-			try
-			{
-				PhotoClass.SetSettings(_camera);
-			}
-			catch (Exception)
-			{
-				MessageBox.Show(this, "Ошибка установки параметров камеры.\nПроверьте настройки камеры в параметрах приложения!", "Внимание!", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-			}
+			PhotoClass.StartCamera(_camera, this);
 
 			// The boxes are filled before their handlers are attached, so that opening the dialog
 			// changes nothing on the camera.
@@ -530,28 +484,40 @@ namespace CanonPRLib
 		/// </summary>
 		private void SetTvAvValues()
 		{
+			IList tvValues = null, avValues = null;
+
 			comboBoxAvValue.ValueMember = "Key";
 			comboBoxAvValue.DisplayMember = "Value";
+			// Clearing the data source drops the old list before the new one for this mode is
+			// bound; Key/Value name the members of each list item.
+			comboBoxAvValue.DataSource = null;
 			comboBoxTvValue.ValueMember = "Key";
 			comboBoxTvValue.DisplayMember = "Value";
+			comboBoxTvValue.DataSource = null;
+
 			try
 			{
-				comboBoxAvValue.DataSource = (IList)_camera.AVValues;
+				avValues = (IList)_camera.AVValues;
+				comboBoxAvValue.DataSource = avValues;
 				comboBoxAvValue.Enabled = true;
+
 				comboBoxAvValue.SelectedValue = _camera.AVSettings;
 			}
-			catch (Exception)
+			catch(Exception)
 			{
 				comboBoxAvValue.DataSource = null;
 				comboBoxAvValue.Enabled = false;
 			}
+
 			try
 			{
-				comboBoxTvValue.DataSource = (IList)_camera.TVValues;
+				tvValues = (IList)_camera.TVValues;
+				comboBoxTvValue.DataSource = tvValues;
 				comboBoxTvValue.Enabled = true;
+
 				comboBoxTvValue.SelectedValue = _camera.TVSettings;
 			}
-			catch (Exception)
+			catch(Exception)
 			{
 				comboBoxTvValue.DataSource = null;
 				comboBoxTvValue.Enabled = false;
