@@ -32,11 +32,14 @@ namespace CanonPRLib
 		private bool _isConnected;
 		private bool _isInRelease;
 		/// <summary>
-		/// Ends the session through Disconnect, then disconnects and deletes the handle itself.
-		/// Each pointer is nulled after it is deleted, so a second call skips that block.
+		/// Stops the viewfinder and release control, ends the session through Disconnect, then
+		/// disconnects and deletes the handle itself. Each pointer is nulled after it is deleted,
+		/// so a second call skips that block.
 		/// </summary>
 		private unsafe void Free()
 		{
+			this.StopViewfinder();
+			this.StopReleaseControl();
 			this.Disconnect();
 			if (this._hCamera != null)
 			{
@@ -465,8 +468,11 @@ namespace CanonPRLib
 			Camera.WBSettings = (WBSettingsEnum)PhotoClass.Settings.WhiteBalance;
 			// The int is cut to 16 bits, so 70000 arrives as 4464.
 			Camera.ZoomSettings = (ushort)PhotoClass.Settings.ZoomPos;
-			// The setter casts to byte, so a ShootingMode of -1 reaches the camera as 255.
-			Camera.ExposureModeSettings = (ExposureModeEnum)PhotoClass.Settings.ShootingMode;
+			// A ShootingMode of -1, the default, is no mode, so the camera keeps its own.
+			if (PhotoClass.Settings.ShootingMode != -1)
+			{
+				Camera.ExposureModeSettings = (ExposureModeEnum)PhotoClass.Settings.ShootingMode;
+			}
 		}
 		/// <summary>
 		/// Connects the camera, starts release control and applies the saved settings; a settings

@@ -80,7 +80,11 @@ namespace CanonPRLib
                 }
                 finally
                 {
+                    // The handle is destroyed here, which ends the repaint thread, so the events
+                    // it waits on can be closed after it.
                     base.Dispose(true);
+                    _event.Close();
+                    _shutdownEvent.Close();
                 }
             }
             else
@@ -125,6 +129,8 @@ namespace CanonPRLib
             // so it joins only a thread that exists.
             if (!DesignMode)
             {
+                // A handle destroyed before left the shutdown event set; the new thread must wait.
+                _shutdownEvent.Reset ();
                 _thread = new Thread (new ThreadStart(ThreadProc));
                 // A background thread cannot keep the process alive.
                 _thread.IsBackground = true;

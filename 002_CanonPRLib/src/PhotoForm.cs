@@ -91,13 +91,16 @@ namespace CanonPRLib
 
         /// <summary>
         /// Shutdown runs in the reverse order of start-up in PhotoForm_Load: viewfinder, release
-        /// control, then connection.
+        /// control, then connection; there is none when Load failed before it took the camera.
         /// </summary>
         protected override void OnHandleDestroyed(EventArgs e)
         {
-            _camera.StopViewfinder();
-            _camera.StopReleaseControl();
-            _camera.Disconnect();
+            if (_camera != null)
+            {
+                _camera.StopViewfinder();
+                _camera.StopReleaseControl();
+                _camera.Disconnect();
+            }
             base.OnHandleDestroyed(e);
         }
 
@@ -129,7 +132,11 @@ namespace CanonPRLib
             }
             else
             {
+                // The frame it replaces is no longer shown, so it is disposed.
+                Image previous = pictureBox1.Image;
                 pictureBox1.Image = Image.FromStream(new MemoryStream(picture));
+                if (previous != null)
+                    previous.Dispose();
             }
         }
 

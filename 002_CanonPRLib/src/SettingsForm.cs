@@ -351,6 +351,10 @@ namespace CanonPRLib
 					_camera.TVSettings = (TvSettingsEnum)comboBoxTvValue.SelectedValue;
 				}
 			}
+			catch(InvalidOperationException)
+			{
+				// The camera refused the value; finally shows the one it holds.
+			}
 			finally
 			{
 				// Writing the camera's values back in finally keeps both boxes matching what the
@@ -370,6 +374,10 @@ namespace CanonPRLib
 				{
 					_camera.AVSettings = (AvSettingsEnum)comboBoxAvValue.SelectedValue;
 				}
+			}
+			catch(InvalidOperationException)
+			{
+				// The camera refused the value; finally shows the one it holds.
 			}
 			finally
 			{
@@ -394,6 +402,13 @@ namespace CanonPRLib
 
 		private void buttonAccept_Click(object sender, System.EventArgs e)
 		{
+			PhotoClass.Settings.WhiteBalance = (short)_camera.WBSettings;
+			PhotoClass.Settings.ShootingMode = (short)_camera.ExposureModeSettings;
+			PhotoClass.Settings.AvValue = (short)_camera.AVSettings;
+			PhotoClass.Settings.TvValue = (short)_camera.TVSettings;
+			PhotoClass.Settings.ZoomPos = _camera.ZoomSettings;
+			PhotoClass.Settings.ISO = (short)_camera.ISOSettings;
+			PhotoClass.Settings.FlashMode = (short)_camera.StrobeSettings;
 			PhotoClass.SaveSettings();
 		}
 
@@ -405,7 +420,10 @@ namespace CanonPRLib
 			// hold an image format that Image.FromStream can read.
 			mem = _camera.Release();
 			_camera.StopViewfinder();
+			Image previous = pictureBox1.Image;
 			pictureBox1.Image = Image.FromStream(new System.IO.MemoryStream(mem));
+			if (previous != null)
+				previous.Dispose();
 
 			// The still stays on screen until the timer restarts the live preview, 5000 ms later.
 			timerAcureImageDelay.Start();
@@ -525,11 +543,14 @@ namespace CanonPRLib
 		}
 
 		/// <summary>
-		/// Called for each preview frame; each frame replaces the shown image.
+		/// Called for each preview frame; each frame replaces the shown image, which is disposed.
 		/// </summary>
 		public void PictureFunction(byte[] picture)
 		{
+			Image previous = pictureBox1.Image;
 			pictureBox1.Image = Image.FromStream(new System.IO.MemoryStream(picture));
+			if (previous != null)
+				previous.Dispose();
 		}
 		public void GetDataFunction()
 		{

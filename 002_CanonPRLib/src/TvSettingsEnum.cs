@@ -80,11 +80,7 @@ namespace CanonPRLib
         tv_1_10_3 = 0x53,
         [UserName("1/8")]
         tv_1_8 = 0x50,
-        /// <summary>
-        /// This member is labelled "1", which sorts it among the one-second values rather than
-        /// between 1/8 and 1/6, where its value places it.
-        /// </summary>
-        [UserName("1")]
+        [UserName("1/6 (1/3)")]
         tv_1_6_3 = 0x4D,
         [UserName("1/6")]
         tv_1_6 = 0x4C,
@@ -157,10 +153,9 @@ namespace CanonPRLib
         [UserName("30\"")]
         tv_300 = 0x10,
         /// <summary>
-        /// Bulb is the only value below 0x10 and has no fixed exposure time; its label is "1.0",
-        /// not a shutter speed.
+        /// Bulb is the only value below 0x10 and has no fixed exposure time.
         /// </summary>
-        [UserName("1.0")]
+        [UserName("Bulb")]
         tv_Bulb = 4,
     };
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -16,12 +17,33 @@ namespace PhotoDrivers.Tests
             return Form.Controls.Find(Name, true)[0];
         }
 
+        /// <summary>
+        /// Answers once a newer preview frame has replaced the first one seen, which must have been
+        /// disposed by then.
+        /// </summary>
+        private static Func<Form, bool> AfterANewFrame(Func<Form, bool> Answer)
+        {
+            Image first = null;
+            return delegate (Form form)
+            {
+                Image shown = ((PictureBox)Find(form, "pictureBox1")).Image;
+                if (first == null || shown == first)
+                {
+                    first = first ?? shown;
+                    return false;
+                }
+                Assert.Throws<ArgumentException>(() => first.Width);
+                return Answer(form);
+            };
+        }
+
         [Fact]
         public void GetPhotoWarnsOfARefusedValueAndReturnsTheStillOnOk()
         {
             Host.NewFolder();
+            File.WriteAllText("CanonPR.cfg", "<CanonSettings><ZoomPos>70</ZoomPos></CanonSettings>");
             byte[] photo = null;
-            Assert.Equal(new[] { "Внимание!", "Фотографирование" }, Host.Answer(() => photo = new PhotoClass().GetPhoto(null), Host.Close, Host.Ok));
+            Assert.Equal(new[] { "Внимание!", "Фотографирование" }, Host.Answer(() => photo = new PhotoClass().GetPhoto(null), Host.Close, AfterANewFrame(Host.Ok)));
             using (Image image = Image.FromStream(new MemoryStream(photo)))
                 Assert.Equal(ImageFormat.Jpeg, image.RawFormat);
         }
@@ -57,6 +79,13 @@ namespace PhotoDrivers.Tests
                 return Host.Cancel(form);
             });
             Assert.Equal(Saved, File.ReadAllText("CanonPR.cfg"));
+            Host.Answer(() => new PhotoClass().OpenSettings(null), AfterANewFrame(delegate (Form form)
+            {
+                ((ComboBox)Find(form, "comboBoxWhite")).SelectedValue = WBSettingsEnum.Daylight;
+                ((Button)Find(form, "buttonAccept")).PerformClick();
+                return Host.Cancel(form);
+            }));
+            Assert.Equal((short)WBSettingsEnum.Daylight, PhotoClass.LoadSettings().WhiteBalance);
             Host.Answer(() => new PhotoClass().OpenSettings(null), delegate (Form form)
             {
                 ((ComboBox)Find(form, "comboBoxWhite")).SelectedValue = WBSettingsEnum.Cloudy;
@@ -86,13 +115,14 @@ namespace PhotoDrivers.Tests
         }
 
         [Fact]
-        public void UnreadableSettingsGiveTheDefaults()
+        public void UnreadableSettingsGiveTheDefaultsAndTheCameraTakesThem()
         {
             Host.NewFolder();
             File.WriteAllText("CanonPR.cfg", "not xml");
             new PhotoClass();
             Assert.Equal(-1, PhotoClass.Settings.ShootingMode);
             Assert.Equal(24, PhotoClass.Settings.Compensation);
+            Assert.Equal(new[] { "Фотографирование" }, Host.Answer(() => new PhotoClass().GetPhoto(null), Host.Close));
         }
 
         private class PaintedControl : PhotoControl

@@ -14,6 +14,7 @@ namespace PhotoDrivers.Tests
     {
         [Theory]
         [InlineData(typeof(CanonCdLib.TvSettingsEnum), "tv_2_sec_5", "3\"")]
+        [InlineData(typeof(CanonPRLib.TvSettingsEnum), "tv_1_6_3", "1/6 (1/3)")]
         [InlineData(typeof(CanonCdLib.WBSettingsEnum), "Custom2", "Ручной 3")]
         public void EachCodeHasItsDisplayName(Type Codes, string Member, string Name)
         {

@@ -22,8 +22,8 @@ namespace PhotoDrivers.Tests
 
         /// <summary>
         /// Runs the call; each answer is tried on the newest open form until it returns true. A
-        /// form left open with no answer remaining is closed and fails the call. Returns the
-        /// captions of the forms that were shown, in order.
+        /// form left open with no answer remaining, or after a failed answer, is closed and fails
+        /// the call. Returns the captions of the forms that were shown, in order.
         /// </summary>
         public static List<string> Answer(Action Call, params Func<Form, bool>[] Answers)
         {
@@ -46,6 +46,8 @@ namespace PhotoDrivers.Tests
                     {
                         if (failure == null && next < Answers.Length && Answers[next](form))
                             next++;
+                        else if (failure != null)
+                            form.Close();
                         else if (next == Answers.Length && ++idle > 25)
                             throw new InvalidOperationException("Unanswered dialog: " + form.Text);
                     }
