@@ -142,7 +142,7 @@ namespace CanonCdLib
         [UserName("1\"")]
         tv_1_sec = 56,
 
-        [UserName("1\"5")]
+        [UserName("1\"3")]
         tv_1_sec_3 = 53,
 
         [UserName("1\"6")]
@@ -151,11 +151,7 @@ namespace CanonCdLib
         [UserName("2\"")]
         tv_2_sec = 48,
 
-        /// <summary>
-        /// The member name and the display name give different times; the code 45 is what reaches
-        /// the camera.
-        /// </summary>
-        [UserName("3\"")]
+        [UserName("2\"5")]
         tv_2_sec_5 = (45),
 
         [UserName("3\"2")]
@@ -194,7 +190,7 @@ namespace CanonCdLib
         /// <summary>
         /// Bulb is code 4, well apart from the timed codes, which stop at 16.
         /// </summary>
-        [UserName("1.0")]
+        [UserName("Bulb")]
         tv_Bulb = 4,
 
         /// <summary>

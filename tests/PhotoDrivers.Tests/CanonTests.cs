@@ -13,7 +13,7 @@ namespace PhotoDrivers.Tests
     public class CanonCodesTests
     {
         [Theory]
-        [InlineData(typeof(CanonCdLib.TvSettingsEnum), "tv_2_sec_5", "3\"")]
+        [InlineData(typeof(CanonCdLib.TvSettingsEnum), "tv_2_sec_5", "2\"5")]
         [InlineData(typeof(CanonPRLib.TvSettingsEnum), "tv_1_6_3", "1/6 (1/3)")]
         [InlineData(typeof(CanonCdLib.WBSettingsEnum), "Custom2", "Ручной 3")]
         public void EachCodeHasItsDisplayName(Type Codes, string Member, string Name)
