@@ -49,10 +49,12 @@ namespace WIALibrary
 
                 SaveSettings(settings);
             }
-            catch(System.Runtime.InteropServices.COMException)
+            catch(System.Runtime.InteropServices.COMException e)
             {
-                // This warning appears for any COMException raised while selecting the device.
-                MessageBox.Show(Parent, "Нет подключенных камер", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                // A cancelled selection keeps the saved camera without a warning; any other
+                // COMException raised while selecting the device shows it.
+                if (e.ErrorCode != UserCancelledErrorCode)
+                    MessageBox.Show(Parent, "Нет подключенных камер", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 device = null;
             }
         }
@@ -119,6 +121,11 @@ namespace WIALibrary
         #region WIA methods
 
         private const string RemoveCommandId = "{9B26B7B2-ACAD-11D2-A093-00C04F72DC3C}";
+
+        /// <summary>
+        /// The HRESULT that WIA's dialogs raise, with CancelError set, when the user cancels.
+        /// </summary>
+        private const int UserCancelledErrorCode = unchecked((int)0x80210064);
 
         WIA.CommonDialog _dlg = new WIA.CommonDialog();
 
