@@ -420,10 +420,7 @@ namespace CanonPRLib
 			// hold an image format that Image.FromStream can read.
 			mem = _camera.Release();
 			_camera.StopViewfinder();
-			Image previous = pictureBox1.Image;
-			pictureBox1.Image = Image.FromStream(new System.IO.MemoryStream(mem));
-			if (previous != null)
-				previous.Dispose();
+			PictureFunction(mem);
 
 			// The still stays on screen until the timer restarts the live preview, 5000 ms later.
 			timerAcureImageDelay.Start();
@@ -478,18 +475,11 @@ namespace CanonPRLib
 
 		private void SettingsForm_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
 		{
-            // Settings are copied and saved only on OK; on Cancel the camera may keep the changes
-            // but they are not persisted.
+            // On OK the settings are copied and saved as Apply does; on Cancel the camera may keep
+            // the changes, but only those saved by Apply are persisted.
             if( DialogResult == DialogResult.OK )
             {
-                PhotoClass.Settings.WhiteBalance = (short)_camera.WBSettings;
-				PhotoClass.Settings.ShootingMode = (short)_camera.ExposureModeSettings;
-				PhotoClass.Settings.AvValue = (short)_camera.AVSettings;
-				PhotoClass.Settings.TvValue = (short)_camera.TVSettings;
-				PhotoClass.Settings.ZoomPos = _camera.ZoomSettings;
-				PhotoClass.Settings.ISO = (short)_camera.ISOSettings;
-				PhotoClass.Settings.FlashMode = (short)_camera.StrobeSettings;
-			        PhotoClass.SaveSettings();
+                buttonAccept_Click(sender, e);
             }
 			// The camera is released on every close, after the settings have been read from it.
 			_camera.StopViewfinder();
