@@ -43,13 +43,13 @@ namespace CanonPRLib
 			this.Disconnect();
 			if (this._hCamera != null)
 			{
-				Module1.PR_DisconnectCamera((uint)(*(int*)this._hCamera));
-				Module1.delete((void*)this._hCamera);
+				Module1.PR_DisconnectCamera(*this._hCamera);
+				Module1.delete(this._hCamera);
 				this._hCamera = null;
 			}
 			if (this._cameraInfo != null)
 			{
-				Module1.delete((void*)this._cameraInfo);
+				Module1.delete(this._cameraInfo);
 				this._cameraInfo = null;
 			}
 		}
@@ -57,26 +57,23 @@ namespace CanonPRLib
 		{
 			get
 			{
-				// Reads a zero-terminated UTF-16 string that starts 1024 bytes into the device
-				// info table. Requires _cameraInfo to be set.
-				string text = new string((char*)((IntPtr)this._cameraInfo + 1024));
-				return text;
+				// The model name in the device info table, a zero-terminated UTF-16 string.
+				// Requires _cameraInfo to be set.
+				return new string(this._cameraInfo->ModelName);
 			}
 		}
 		public ICollection<KeyValuePair<StrobeSettingsEnum, string>> StrobeSettingValues
 		{
 			get
 			{
-				ICollection<KeyValuePair<StrobeSettingsEnum, string>> collection = this.EnumeratePropertyValues<StrobeSettingsEnum>(PropStrobeSetting);
-				return collection;
+				return this.EnumeratePropertyValues<StrobeSettingsEnum>(PropStrobeSetting);
 			}
 		}
 		public StrobeSettingsEnum StrobeSettings
 		{
 			get
 			{
-				StrobeSettingsEnum strobeSettingsEnum = (StrobeSettingsEnum)this.GetBytePropertyValue(PropStrobeSetting);
-				return strobeSettingsEnum;
+				return (StrobeSettingsEnum)this.GetBytePropertyValue(PropStrobeSetting);
 			}
 			set
 			{
@@ -87,8 +84,7 @@ namespace CanonPRLib
 		{
 			get
 			{
-				ISOSettingsEnum iSOSettingsEnum = (ISOSettingsEnum)this.GetUInt16PropertyValue(PropIso);
-				return iSOSettingsEnum;
+				return (ISOSettingsEnum)this.GetUInt16PropertyValue(PropIso);
 			}
 			set
 			{
@@ -99,8 +95,7 @@ namespace CanonPRLib
 		{
 			get
 			{
-				WBSettingsEnum wBSettingsEnum = (WBSettingsEnum)this.GetBytePropertyValue(PropWhiteBalance);
-				return wBSettingsEnum;
+				return (WBSettingsEnum)this.GetBytePropertyValue(PropWhiteBalance);
 			}
 			set
 			{
@@ -111,8 +106,7 @@ namespace CanonPRLib
 		{
 			get
 			{
-				ExposureModeEnum exposureModeEnum = (ExposureModeEnum)this.GetBytePropertyValue(PropExposureMode);
-				return exposureModeEnum;
+				return (ExposureModeEnum)this.GetBytePropertyValue(PropExposureMode);
 			}
 			set
 			{
@@ -123,8 +117,7 @@ namespace CanonPRLib
 		{
 			get
 			{
-				ushort result = this.GetUInt16PropertyValue(PropZoomPosition);
-				return result;
+				return this.GetUInt16PropertyValue(PropZoomPosition);
 			}
 			set
 			{
@@ -135,8 +128,7 @@ namespace CanonPRLib
 		{
 			get
 			{
-				AvSettingsEnum avSettingsEnum = (AvSettingsEnum)this.GetUInt16PropertyValue(PropAv);
-				return avSettingsEnum;
+				return (AvSettingsEnum)this.GetUInt16PropertyValue(PropAv);
 			}
 			set
 			{
@@ -147,8 +139,7 @@ namespace CanonPRLib
 		{
 			get
 			{
-				TvSettingsEnum tvSettingsEnum = (TvSettingsEnum)this.GetUInt16PropertyValue(PropTv);
-				return tvSettingsEnum;
+				return (TvSettingsEnum)this.GetUInt16PropertyValue(PropTv);
 			}
 			set
 			{
@@ -159,64 +150,55 @@ namespace CanonPRLib
 		{
 			get
 			{
-				ICollection<KeyValuePair<ushort, string>> collection = this.EnumeratePropertyValues<ushort>(PropZoomPosition);
-				return collection;
+				return this.EnumeratePropertyValues<ushort>(PropZoomPosition);
 			}
 		}
 		public ICollection<KeyValuePair<SelfTimerEnum, string>> SelfTimerValues
 		{
 			get
 			{
-				ICollection<KeyValuePair<SelfTimerEnum, string>> collection = this.EnumeratePropertyValues<SelfTimerEnum>(PropSelfTimer);
-				return collection;
+				return this.EnumeratePropertyValues<SelfTimerEnum>(PropSelfTimer);
 			}
 		}
 		public ICollection<KeyValuePair<WBSettingsEnum, string>> WBValues
 		{
 			get
 			{
-				ICollection<KeyValuePair<WBSettingsEnum, string>> collection = this.EnumeratePropertyValues<WBSettingsEnum>(PropWhiteBalance);
-				return collection;
+				return this.EnumeratePropertyValues<WBSettingsEnum>(PropWhiteBalance);
 			}
 		}
 		public ICollection<KeyValuePair<ISOSettingsEnum, string>> ISOValues
 		{
 			get
 			{
-				ICollection<KeyValuePair<ISOSettingsEnum, string>> collection = this.EnumeratePropertyValues<ISOSettingsEnum>(PropIso);
-				return collection;
+				return this.EnumeratePropertyValues<ISOSettingsEnum>(PropIso);
 			}
 		}
 		public ICollection<KeyValuePair<ExposureModeEnum, string>> ExposureModeValues
 		{
 			get
 			{
-				ICollection<KeyValuePair<ExposureModeEnum, string>> collection = this.EnumeratePropertyValues<ExposureModeEnum>(PropExposureMode);
-				return collection;
+				return this.EnumeratePropertyValues<ExposureModeEnum>(PropExposureMode);
 			}
 		}
 		public ICollection<KeyValuePair<AvSettingsEnum, string>> AVValues
 		{
 			get
 			{
-				ICollection<KeyValuePair<AvSettingsEnum, string>> collection = this.EnumeratePropertyValues<AvSettingsEnum>(PropAv);
-				return collection;
+				return this.EnumeratePropertyValues<AvSettingsEnum>(PropAv);
 			}
 		}
 		public ICollection<KeyValuePair<TvSettingsEnum, string>> TVValues
 		{
 			get
 			{
-				ICollection<KeyValuePair<TvSettingsEnum, string>> collection = this.EnumeratePropertyValues<TvSettingsEnum>(PropTv);
-				return collection;
+				return this.EnumeratePropertyValues<TvSettingsEnum>(PropTv);
 			}
 		}
 		public unsafe void Connect()
 		{
-			// The handle is read through an int pointer. Any nonzero status throws, and
-			// _isConnected is set only on success.
-			uint num = Module1.PR_ConnectCamera((uint)(*(int*)this._hCamera));
-			if (num != 0u)
+			// Any nonzero status throws, and _isConnected is set only on success.
+			if (Module1.PR_ConnectCamera(*this._hCamera) != 0u)
 			{
 				throw new InvalidOperationException("Невозможно подключиться к камере");
 			}
@@ -227,7 +209,7 @@ namespace CanonPRLib
 			if (this._isConnected)
 			{
 				// The status is ignored, and the flag is cleared even if the call fails.
-				uint num = Module1.PR_DisconnectCamera((uint)(*(int*)this._hCamera));
+				Module1.PR_DisconnectCamera(*this._hCamera);
 				this._isConnected = false;
 			}
 		}
@@ -239,8 +221,7 @@ namespace CanonPRLib
 			{
 				throw new InvalidOperationException("Отсутствует подключение к камере");
 			}
-			uint num = Module1.PR_InitiateReleaseControl((uint)(*(int*)this._hCamera));
-			if (num != 0u)
+			if (Module1.PR_InitiateReleaseControl(*this._hCamera) != 0u)
 			{
 				throw new InvalidOperationException("Невозможно подключиться к модулю фотографирования");
 			}
@@ -250,7 +231,7 @@ namespace CanonPRLib
 		{
 			if (this._isInRelease)
 			{
-				uint num = Module1.PR_TerminateReleaseControl((uint)(*(int*)this._hCamera));
+				Module1.PR_TerminateReleaseControl(*this._hCamera);
 				this._isInRelease = false;
 			}
 		}
@@ -258,16 +239,7 @@ namespace CanonPRLib
 		{
 			if (this._viewfinder != null)
 			{
-				ViewfinderHelper* viewfinder = this._viewfinder;
-				void* result;
-				if (viewfinder == null)
-				{
-					result = null;
-				}
-				else
-				{
-					result = Module1.DeleteViewfinderHelper(viewfinder, 1u);
-				}
+				Module1.DeleteViewfinderHelper(this._viewfinder, 1u);
 				// Clearing the field makes later calls do nothing.
 				this._viewfinder = null;
 			}
@@ -414,8 +386,7 @@ namespace CanonPRLib
 		}
 		public virtual string GetDriverName()
 		{
-			string result = "CanonPR Camera";
-			return result;
+			return "CanonPR Camera";
 		}
 		public virtual bool IsHaveSettings()
 		{

@@ -19,8 +19,7 @@ namespace CanonPRLib
 			ViewfinderHelper* helper = (ViewfinderHelper*)Marshal.AllocHGlobal(sizeof(ViewfinderHelper));
 			helper->_hCamera = hCamera;
 			helper->_handler = GCHandle.ToIntPtr(GCHandle.Alloc(Handler));
-			uint num = Module1.PR_RC_StartViewFinder(hCamera, (IntPtr)helper, _callback);
-			if (num != 0u)
+			if (Module1.PR_RC_StartViewFinder(hCamera, (IntPtr)helper, _callback) != 0u)
 			{
 				Module1.DeleteViewfinderHelper(helper, 1u);
 				throw new InvalidOperationException("Невозможно запустить видоискатель");
