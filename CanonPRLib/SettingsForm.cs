@@ -360,8 +360,8 @@ namespace CanonPRLib
 				// Writing the camera's values back in finally keeps both boxes matching what the
 				// camera actually holds, even when the set threw or the camera adjusted the paired
 				// value; a selection the camera rejected is reverted.
-				comboBoxTvValue.SelectedValue = (TvSettingsEnum)_camera.TVSettings;
-				comboBoxAvValue.SelectedValue = (AvSettingsEnum)_camera.AVSettings;
+				comboBoxTvValue.SelectedValue = _camera.TVSettings;
+				comboBoxAvValue.SelectedValue = _camera.AVSettings;
 			}
 		}
 
@@ -383,8 +383,8 @@ namespace CanonPRLib
 			{
 				// Reverts to the camera's real values in both boxes, since changing the aperture
 				// may move the shutter value and a failed set must not leave a stale selection.
-				comboBoxAvValue.SelectedValue = (AvSettingsEnum)_camera.AVSettings;
-				comboBoxTvValue.SelectedValue = (TvSettingsEnum)_camera.TVSettings;
+				comboBoxAvValue.SelectedValue = _camera.AVSettings;
+				comboBoxTvValue.SelectedValue = _camera.TVSettings;
 			}
 		}
 		private void comboBoxShootingMode_SelectedValueChanged(object sender, System.EventArgs e)
@@ -414,11 +414,9 @@ namespace CanonPRLib
 
 		private void buttonTest_Click(object sender, System.EventArgs e)
 		{
-			byte[] mem = null;
-
 			// The test shot is taken before the viewfinder is stopped; the returned bytes must
 			// hold an image format that Image.FromStream can read.
-			mem = _camera.Release();
+			byte[] mem = _camera.Release();
 			_camera.StopViewfinder();
 			PictureFunction(mem);
 
@@ -445,13 +443,13 @@ namespace CanonPRLib
 				comboBox.ValueMember = "Key";
 				comboBox.DisplayMember = "Value";
 			}
-			comboBoxFlash.DataSource = (IList)_camera.StrobeSettingValues;
+			comboBoxFlash.DataSource = _camera.StrobeSettingValues;
 			comboBoxFlash.SelectedValue = _camera.StrobeSettings;
-			comboBoxWhite.DataSource = (IList)_camera.WBValues;
+			comboBoxWhite.DataSource = _camera.WBValues;
 			comboBoxWhite.SelectedValue = _camera.WBSettings;
-			comboBoxISO.DataSource = (IList)_camera.ISOValues;
+			comboBoxISO.DataSource = _camera.ISOValues;
 			comboBoxISO.SelectedValue = _camera.ISOSettings;
-			comboBoxShootingMode.DataSource = (IList)_camera.ExposureModeValues;
+			comboBoxShootingMode.DataSource = _camera.ExposureModeValues;
 			comboBoxShootingMode.SelectedValue = _camera.ExposureModeSettings;
 			SetTvAvValues();
 
@@ -492,8 +490,6 @@ namespace CanonPRLib
 		/// </summary>
 		private void SetTvAvValues()
 		{
-			IList tvValues = null, avValues = null;
-
 			comboBoxAvValue.ValueMember = "Key";
 			comboBoxAvValue.DisplayMember = "Value";
 			// Clearing the data source drops the old list before the new one for this mode is
@@ -505,8 +501,7 @@ namespace CanonPRLib
 
 			try
 			{
-				avValues = (IList)_camera.AVValues;
-				comboBoxAvValue.DataSource = avValues;
+				comboBoxAvValue.DataSource = _camera.AVValues;
 				comboBoxAvValue.Enabled = true;
 
 				comboBoxAvValue.SelectedValue = _camera.AVSettings;
@@ -519,8 +514,7 @@ namespace CanonPRLib
 
 			try
 			{
-				tvValues = (IList)_camera.TVValues;
-				comboBoxTvValue.DataSource = tvValues;
+				comboBoxTvValue.DataSource = _camera.TVValues;
 				comboBoxTvValue.Enabled = true;
 
 				comboBoxTvValue.SelectedValue = _camera.TVSettings;
@@ -578,7 +572,7 @@ namespace CanonPRLib
               }
               finally
               {
-                ((IDisposable)_sdk).Dispose();
+                _sdk.Dispose();
               }
             }
           }
