@@ -19,11 +19,9 @@ namespace CanonPRLib
         public RussianEnumConverter(Type type)
             : base(type)
         {
-            ICollection values = null;
-            values = GetStandardValues();
             // Sized to the number of enum values but left empty here, because derived classes add
             // the entries after this constructor returns.
-            standartValues = new Hashtable(values.Count);
+            standartValues = new Hashtable(GetStandardValues().Count);
         }
 
         public override bool CanConvertTo(ITypeDescriptorContext context,
@@ -78,8 +76,6 @@ namespace CanonPRLib
         public override object ConvertFrom(ITypeDescriptorContext context,
       CultureInfo culture, object value)
         {
-            IEnumerator enumerator = null;
-            object resultObject = null;
             if (value != null)
             {
                 if (typeof(string) == value.GetType())
@@ -88,26 +84,11 @@ namespace CanonPRLib
                     // the hashtable enumerates first is returned.
                     if (standartValues.ContainsValue(value))
                     {
-                        enumerator = standartValues.Keys.GetEnumerator();
-                        try
+                        foreach (object resultObject in standartValues.Keys)
                         {
-                            while (enumerator.MoveNext())
+                            if (value.Equals(standartValues[resultObject]))
                             {
-                                resultObject = enumerator.Current;
-                                if (value.Equals(standartValues[resultObject]))
-                                {
-                                    return resultObject;
-                                }
-                            }
-                        }
-                        finally
-                        {
-                            // A non-generic enumerator need not be IDisposable, so it is disposed
-                            // only when it is.
-                            IDisposable disposable = enumerator as IDisposable;
-                            if (disposable != null)
-                            {
-                                disposable.Dispose();
+                                return resultObject;
                             }
                         }
                     }
