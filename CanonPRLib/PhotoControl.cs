@@ -44,7 +44,7 @@ namespace CanonPRLib
 
         public PhotoControl()
 		{
-            bool GenerateException = false;
+            bool succeeded = false;
 			// The flag is set only after every step has succeeded. If any step throws, the control
 			// is disposed before the exception propagates.
 			try
@@ -55,11 +55,11 @@ namespace CanonPRLib
                 DoubleBuffered = true;
                 _event = new AutoResetEvent(false);
                 _shutdownEvent = new ManualResetEvent(false);
-                GenerateException = true;
+                succeeded = true;
 			}
 			finally
             {
-				if (!GenerateException)
+				if (!succeeded)
                 {
 					base.Dispose(true);
 				}
