@@ -103,7 +103,7 @@ namespace CanonCdLib
         tv_15 = 88,
 
         [UserName("1/13")]
-        tv_13 = (85),
+        tv_13 = 85,
 
         [UserName("1/10")]
         tv_10 = 83,
@@ -112,7 +112,7 @@ namespace CanonCdLib
         tv_8 = 80,
 
         [UserName("1/6")]
-        tv_6 = (77),
+        tv_6 = 77,
 
         [UserName("1/5")]
         tv_5 = 75,
@@ -152,7 +152,7 @@ namespace CanonCdLib
         tv_2_sec = 48,
 
         [UserName("2\"5")]
-        tv_2_sec_5 = (45),
+        tv_2_sec_5 = 45,
 
         [UserName("3\"2")]
         tv_3_sec_2 = 43,
@@ -194,10 +194,9 @@ namespace CanonCdLib
         tv_Bulb = 4,
 
         /// <summary>
-        /// Shown when the camera reports no usable shutter speed; 65535 is the largest 16-bit
-        /// unsigned value.
+        /// Shown when the camera reports no usable shutter speed.
         /// </summary>
         [UserName("Неизвестно")] 
-        tv_na = 65535   // 0xFFFF
+        tv_na = ushort.MaxValue
     }
 }

@@ -9,52 +9,52 @@ namespace CanonCdLib
     public enum WBSettingsEnum
     {
         [UserName("Вспышка")]
-        Flash = 5, // 0x00000005,
+        Flash = 5,
 
         [UserName("Флуоресцентная лампа")]
-        Fluorescent = 4, // 0x00000004,
+        Fluorescent = 4,
 
         [UserName("Лампа накаливания")]
-        Tungsten = 3, // 0x00000003,
+        Tungsten = 3,
 
         [UserName("Облачно")]
-        Cloudy = 2, // 0x00000002,
+        Cloudy = 2,
 
         [UserName("Дневной свет")]
-        Daylight = 1, // 0x00000001,
+        Daylight = 1,
 
         [UserName("TTL-автоматический режим")]
-        Auto = 0, // 0x00000000,
+        Auto = 0,
 
         /// <summary>
         /// Custom2 is shown as "Ручной 3" and Custom1 as "Ручной 2", because the plain Custom
         /// member carries "Ручной 1".
         /// </summary>
         [UserName("Ручной 3")]
-        Custom2 = 16, // 0x00000010,
+        Custom2 = 16,
 
         [UserName("Ручной 2")]
-        Custom1 = 15, // 0x0000000F,
+        Custom1 = 15,
 
         [UserName("Флуоресцентная лампа H")]
-        FluorescentH = 14, // 0x0000000E,        
+        FluorescentH = 14,
 
         [UserName("Программные установки 3")]
-        PCSET3 = 12, // 0x0000000C,
+        PCSET3 = 12,
 
         [UserName("Программные установки 2")]
-        PCSET2 = 11, // 0x0000000B,
+        PCSET2 = 11,
 
         [UserName("Программные установки 1")]
-        PCSET1 = 10, // 0x0000000A,
+        PCSET1 = 10,
 
         [UserName("Кельвин")]
-        KELVIN = 9, // 0x00000009,
+        KELVIN = 9,
 
         [UserName("Тень")]
-        SHADE = 8, // 0x00000008,
+        SHADE = 8,
 
         [UserName("Ручной 1")]
-        Custom = 6, // 0x00000006,
+        Custom = 6,
     }
 }
