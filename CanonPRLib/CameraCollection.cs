@@ -53,12 +53,9 @@ namespace CanonPRLib
             return false;
         }
 
-        /// <summary>
-        /// Count is the start index in the destination array, not a number of elements.
-        /// </summary>
-        public void CopyTo(Camera[] Array, int Count)
+        public void CopyTo(Camera[] Array, int Index)
         {
-            _cameras.CopyTo(Array, Count);
+            _cameras.CopyTo(Array, Index);
         }
 
         /// <summary>
