@@ -152,14 +152,10 @@ namespace CanonPRLib
 		av16 = 72,
 		[UserName("14")]
 		av14 = 69,
-		/// <summary>
-		/// Code 68 is shown as "13 (1/3)" and code 67 as "13", so both entries appear distinct in
-		/// the list.
-		/// </summary>
 		[UserName("13 (1/3)")]
-		av13 = 68,
+		av13_3 = 68,
 		[UserName("13")]
-		av13_3 = 67,
+		av13 = 67,
 		[UserName("11")]
 		av11 = 64,
 		[UserName("10")]
