@@ -9,9 +9,6 @@ namespace CanonPRLib
         CUSTOM_2 = 0x10,
         /// <remarks>Пользовательские установки 1</remarks>
         CUSTOM_1 = 0x0F,
-        /// <summary>
-        /// The comment says this value is undocumented and that 14 is used for it.
-        /// </summary>
         FLUORESCENT_H = 0x0E,   // Недокументирован. Используем 14.   
         PCSET3 = 0x0C,
         PCSET2 = 0x0B,
